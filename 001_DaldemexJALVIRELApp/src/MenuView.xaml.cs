@@ -1,7 +1,5 @@
 using Microsoft.Extensions.DependencyInjection;
 using Daldemex.JALVIREL.App.ViewModels;
-using Daldemex.JALVIREL.App.ViewModels.Poll;
-using Daldemex.JALVIREL.Shared.Clients.Abstract;
 using Daldemex.JALVIREL.Shared.Models.Meeting;
 
 namespace Daldemex.JALVIREL.App;

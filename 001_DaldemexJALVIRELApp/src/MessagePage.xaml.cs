@@ -24,10 +24,11 @@ public partial class MessagePage : ContentPage
     protected override void OnAppearing()
     {
         base.OnAppearing();
-        // Runs on every appearance, so returning to this page adds another header and menu to the
-        // same layout.
-        Header.Add(new HeaderView(_serviceProvider));
-        Menu.Add(new MenuView(_serviceProvider, null, null));
+        if (Header.Children.Count == 0)
+        {
+            Header.Add(new HeaderView(_serviceProvider));
+            Menu.Add(new MenuView(_serviceProvider, null, null));
+        }
     }
 
     protected override void OnDisappearing()

@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Extensions;
 using CommunityToolkit.Maui.Views;
 using Daldemex.JALVIREL.App.Interfaces;
 using Daldemex.JALVIREL.App.Services;

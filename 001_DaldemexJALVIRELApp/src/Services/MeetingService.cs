@@ -1,5 +1,4 @@
 using CommunityToolkit.Mvvm.ComponentModel;
-using Daldemex.JALVIREL.Shared.Attributes;
 using Daldemex.JALVIREL.Shared.Models.Meeting;
 using Daldemex.JALVIREL.Shared.Models.Resources;
 using Daldemex.JALVIREL.Shared.Models.Response;

@@ -9,7 +9,6 @@ using Daldemex.JALVIREL.App.Services;
 using Daldemex.JALVIREL.Shared.Enums;
 using Daldemex.JALVIREL.Shared.Models.Hub;
 using Daldemex.JALVIREL.Shared.Models.Meeting;
-using Daldemex.JALVIREL.Shared.ModelsExtension.Meeting;
 using System.Collections.ObjectModel;
 using System.Net.Http;
 using System.Windows.Input;
@@ -85,7 +84,7 @@ public partial class MeetingPageViewModel
 
         ListItems = new ObservableCollection<PointDTO>(_meetingService.Meetings.FirstOrDefault(m => m.Id == Meeting.Id)?.Points ?? new List<PointDTO>());
 
-        CurrentState = LoadingStatus.Loaded;
+        CurrentState = LoadingStatus.Finished;
     }
 
     public ICommand RefreshCommand => new Command(async () =>

@@ -5,9 +5,9 @@ namespace Daldemex.JALVIREL.Shared.DbModels;
 /// </summary>
 public enum AnswerType
 {
-    FOR,
-    AGAINST, 
-    HOLD,
-    NOANSWER, 
+    For,
+    Against, 
+    Hold,
+    NoAnswer, 
     ABSENT
 }

@@ -6,8 +6,9 @@ namespace Daldemex.JALVIREL.Shared.Enums;
 public enum VotingMode
 {
     None,
-    SimpleMajority,
-    AbsoluteMajority,
-    QualifiedMajority2_3,
-    QualifiedMajority3_5
+    SimpleMajorityVoting,
+    AbsoluteMajorityVoting,
+    QualifiedMajority2_3Voting,
+    QualifiedMajority3_5Voting,
+    AllVotesCount
 }

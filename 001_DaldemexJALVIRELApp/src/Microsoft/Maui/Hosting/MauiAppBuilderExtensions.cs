@@ -71,7 +71,7 @@ public static class MauiAppBuilderExtensions
 	public static MauiAppBuilder RegisterAppServices(this MauiAppBuilder mauiAppBuilder)
 	{
 		// HttpClientService konfigurieren
-		mauiAppBuilder.Services.AddSingleton(sp => new HttpClient { BaseAddress = new Uri("https://api.sessions.example") });
+		mauiAppBuilder.Services.AddSingleton(sp => new HttpClient { BaseAddress = new Uri(Environment.GetEnvironmentVariable("JALVIREL_API_URL") ?? "https://api.sessions.example") });
 
 		// Services are singletons and may be injected into the singleton view models without scope
 		// issues.

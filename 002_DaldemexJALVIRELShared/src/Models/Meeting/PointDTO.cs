@@ -1,0 +1,19 @@
+namespace Daldemex.JALVIREL.Shared.Models.Meeting;
+
+/// <summary>
+/// Agenda point; Status holds a PointStatus number.
+/// </summary>
+public class PointDTO
+{
+    public int Id { get; set; }
+
+    public string Number { get; set; }
+
+    public string Name { get; set; }
+
+    public int Status { get; set; }
+
+    public List<AttachmentDTO> Attachments { get; set; } = new List<AttachmentDTO>();
+
+    public List<VotingDTO> Votings { get; set; } = new List<VotingDTO>();
+}

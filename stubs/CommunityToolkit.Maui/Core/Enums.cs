@@ -1,0 +1,6 @@
+// Stand-in for CommunityToolkit.Maui (not served here): option enums.
+namespace CommunityToolkit.Maui.Core;
+
+public enum ToastDuration { Short, Long }
+
+public enum StatusBarStyle { Default, LightContent, DarkContent }
