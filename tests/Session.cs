@@ -21,7 +21,7 @@ public sealed class Session : IDisposable
     public string Url { get; }
     public string DataDir { get; } = Directory.CreateTempSubdirectory("jalvirel-").FullName;
 
-    public Session()
+    public Session(bool device = true)
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
@@ -34,7 +34,8 @@ public sealed class Session : IDisposable
             try { http.GetAsync(Url + "api/user/refresh").Wait(); break; }
             catch { Thread.Sleep(100); }
         }
-        StartDevice();
+        if (device)
+            StartDevice();
     }
 
     /// <summary>
@@ -107,7 +108,7 @@ public sealed class Session : IDisposable
 
     public void Dispose()
     {
-        foreach (var p in new[] { _device, _server })
+        foreach (var p in new[] { _device, _server }.Where(p => p != null))
         {
             try { p.Kill(true); } catch { }
             p.Dispose();

@@ -33,12 +33,8 @@ public partial class MainPageViewModel(MenuViewModel menuViewModel, IMeetingServ
         // The cached lists show at once; skeletons only while there is nothing cached.
         ShowLists();
         CurrentState = meetingService.Meetings.Any() || messageService.Messages.Any() ? LoadingStatus.Finished : LoadingStatus.Loading;
-        try
-        {
-            await Task.WhenAll(meetingService.GetAll(), messageService.GetAll());
-            ShowLists();
-        }
-        catch { }
+        await Task.WhenAll(meetingService.GetAll(), messageService.GetAll());
+        ShowLists();
         CurrentState = LoadingStatus.Finished;
     }
 
