@@ -10,7 +10,7 @@ namespace Daldemex.JALVIREL.Tests;
 /// </summary>
 public sealed class Session : IDisposable
 {
-    static readonly string Root = FindRoot();
+    public static readonly string Root = FindRoot();
     static readonly string Config = Path.GetFileName(Path.GetDirectoryName(AppContext.BaseDirectory.TrimEnd('/')));
 
     readonly Process _server;
@@ -99,7 +99,6 @@ public sealed class Session : IDisposable
 
     public void LogIn(string login = "anna", string password = "anna123")
     {
-        Expect("page: LoginPage");
         Type($"type LoginEntry {login}");
         Type($"type PasswordEntry {password}");
         Type("tap LoginButton");

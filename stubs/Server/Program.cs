@@ -273,9 +273,23 @@ async Task<IResult> Speakers(HttpContext c, bool join)
     return Ok(cr.DiscussionUsers);
 }
 
+// A tablet shows one meeting at a time: joining a meeting leaves the one joined before.
 public class MeetingHub : Hub
 {
-    public Task JoinMeetingAsync(string meetingId) => Groups.AddToGroupAsync(Context.ConnectionId, meetingId);
+    static readonly Dictionary<string, string> joined = new();
+
+    public async Task JoinMeetingAsync(string meetingId)
+    {
+        string before;
+        lock (joined)
+        {
+            joined.TryGetValue(Context.ConnectionId, out before);
+            joined[Context.ConnectionId] = meetingId;
+        }
+        if (before != null)
+            await Groups.RemoveFromGroupAsync(Context.ConnectionId, before);
+        await Groups.AddToGroupAsync(Context.ConnectionId, meetingId);
+    }
 }
 
 // Keeps each connection's groups, so a tablet in two of a voting's groups gets a push once.

@@ -109,6 +109,14 @@ public partial class MeetingPageViewModel
     /// </summary>
     public bool IsMeetingConnected => _hubConnectionMeeting?.State == HubConnectionState.Connected;
 
+    partial void OnMeetingChanged(MeetingDTO? value)
+    {
+        // The view model outlives its page, so a meeting opened later is joined on the running
+        // connection.
+        if (IsMeetingConnected)
+            _hubConnectionMeeting.SendAsync("JoinMeetingAsync", value.Id.ToString());
+    }
+
     private async Task StartSignalRHubs()
     {
         // The hub URL is the base address with "Meeting" appended. This needs a trailing slash:
