@@ -256,6 +256,12 @@ public class Screen
             Program.Print("error: not on screen: " + target);
             return;
         }
+        // A popup is modal: a touch beside it only closes it, as a tap outside a popup does.
+        if (TopPopup is { } popup && !InPopup(found[nth - 1].Element, popup))
+        {
+            popup.Close();
+            return;
+        }
         var rows = visible.Where(i => i.List != null).ToDictionary(i => i.Element);
         for (var element = found[nth - 1].Element; element != null; element = element.Parent)
         {
@@ -281,6 +287,14 @@ public class Screen
             }
         }
         Program.Print("error: nothing to tap at: " + target);
+    }
+
+    private static bool InPopup(Element element, Popup popup)
+    {
+        for (; element != null; element = element.Parent)
+            if (element == popup)
+                return true;
+        return false;
     }
 
     private static void SendTapped(TapGestureRecognizer tap, View view)
