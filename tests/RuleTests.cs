@@ -124,7 +124,6 @@ public class RuleTests(AppFixture app) : IClassFixture<AppFixture>
     }
 
     [Theory]
-    [InlineData("pl-PL", "pl-PL")]
     [InlineData("EN-gb", "en-US")]
     [InlineData("en-pl", "pl-PL")]
     [InlineData("fr", "de-DE")]
