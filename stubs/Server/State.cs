@@ -62,12 +62,14 @@ public class State
 
     public Meeting MeetingOf(Voting v) => D.Meetings.First(m => m.Points.Any(p => p.Votings.Contains(v)));
 
-    public Voting VotingFor(User u, int id) => Visible(u).SelectMany(m => m.Points).SelectMany(p => p.Votings).FirstOrDefault(v => v.Id == id);
+    public IEnumerable<Voting> VotingsOf(User u) => Visible(u).SelectMany(m => m.Points).SelectMany(p => p.Votings);
+
+    public Voting VotingFor(User u, int id) => VotingsOf(u).FirstOrDefault(v => v.Id == id);
 
     public ClientUserDTO ClientUser(User u, string token)
     {
         var a = Acc(u.Aid);
-        var current = Visible(u).SelectMany(m => m.Points).SelectMany(p => p.Votings)
+        var current = VotingsOf(u)
             .Where(v => v.Status >= 2 && v.Status <= 4).OrderByDescending(v => v.Changed).FirstOrDefault();
         return new ClientUserDTO { Id = u.Id, Aid = u.Aid, Name = a.Name, Lastname = u.LastName, DiscussionOn = a.DiscussionOn, ChatOn = a.ChatOn, CurrentVotingId = current?.Id, Groups = u.Groups.ToList(), Token = token };
     }
