@@ -64,6 +64,11 @@ public class LoginJobTests
         s.Type("tap Einstellungen");
         s.Type("tap Abmelden");
         s.Expect("page: LoginPage");
+        s.LogIn("ben", "ben123");
+        s.Expect("label: Weber");
+        s.Type("tap Einstellungen");
+        s.Type("tap Abmelden");
+        s.Expect("page: LoginPage");
         Assert.DoesNotContain("\"user\"", File.ReadAllText(Path.Combine(s.DataDir, "securestorage.json")));
         s.Quit();
         s.StartDevice();

@@ -12,7 +12,7 @@ namespace Daldemex.JALVIREL.App.ViewModels
         private string accountName;
 
         /// <summary>
-        /// The names are read once here, so a later user change needs a new instance.
+        /// The names are read once here; each new header gets a new instance.
         /// </summary>
         public HeaderViewModel(IUserService userService)
         {

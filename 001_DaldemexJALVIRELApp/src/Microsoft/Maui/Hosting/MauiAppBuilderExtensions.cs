@@ -51,9 +51,10 @@ public static class MauiAppBuilderExtensions
 	/// </summary>
 	public static MauiAppBuilder RegisterViewModels(this MauiAppBuilder mauiAppBuilder)
 	{
-		// All view models are singletons: one shared instance for the app's lifetime, so state
+		// The header's view model is transient, so each new header reads the user signed in now;
+		// the others are singletons: one shared instance for the app's lifetime, so state
 		// survives page recreation.
-		mauiAppBuilder.Services.AddSingleton<ViewModels.HeaderViewModel>();
+		mauiAppBuilder.Services.AddTransient<ViewModels.HeaderViewModel>();
 		mauiAppBuilder.Services.AddSingleton<ViewModels.MenuViewModel>();
 		mauiAppBuilder.Services.AddSingleton<ViewModels.LoginPageViewModel>();
 		mauiAppBuilder.Services.AddSingleton<ViewModels.MeetingPageViewModel>();
