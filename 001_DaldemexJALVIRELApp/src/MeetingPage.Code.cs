@@ -72,12 +72,28 @@ public partial class MeetingPage
 
 	private static Grid PointTitle(Color textColor, Color backgroundColor)
 	{
-		var number = new Label { FontSize = 18, FontAttributes = FontAttributes.Bold, TextColor = textColor, VerticalTextAlignment = TextAlignment.Center };
+		var number = new Label
+		{
+			FontSize = 18,
+			FontAttributes = FontAttributes.Bold,
+			TextColor = textColor,
+			VerticalTextAlignment = TextAlignment.Center
+		};
 		number.SetBinding(Label.TextProperty, new Binding("Number"));
-		var name = new Label { FontSize = 18, TextColor = textColor, VerticalTextAlignment = TextAlignment.Center };
+		var name = new Label
+		{
+			FontSize = 18,
+			TextColor = textColor,
+			VerticalTextAlignment = TextAlignment.Center
+		};
 		name.SetBinding(Label.TextProperty, new Binding("Name"));
 
-		var grid = new Grid { Padding = new Thickness(10), ColumnSpacing = 10, BackgroundColor = backgroundColor };
+		var grid = new Grid
+		{
+			Padding = new Thickness(10),
+			ColumnSpacing = 10,
+			BackgroundColor = backgroundColor
+		};
 		grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
 		grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
 		grid.Add(number, 0);
@@ -90,14 +106,34 @@ public partial class MeetingPage
 	/// </summary>
 	private static FlexLayout Chips(string path, Color color, EventHandler<TappedEventArgs> tapped)
 	{
-		var chips = new FlexLayout { Wrap = FlexWrap.Wrap, Direction = FlexDirection.Row, AlignItems = FlexAlignItems.Center, Padding = new Thickness(5, 5, 5, 0) };
+		var chips = new FlexLayout
+		{
+			Wrap = FlexWrap.Wrap,
+			Direction = FlexDirection.Row,
+			AlignItems = FlexAlignItems.Center,
+			Padding = new Thickness(5, 5, 5, 0)
+		};
 		BindableLayout.SetItemTemplate(chips, new DataTemplate(() =>
 		{
-			var label = new Label { TextColor = Colors.White, FontSize = 15, Padding = new Thickness(5), VerticalTextAlignment = TextAlignment.Center };
+			var label = new Label
+			{
+				TextColor = Colors.White,
+				FontSize = 15,
+				Padding = new Thickness(5),
+				VerticalTextAlignment = TextAlignment.Center
+			};
 			label.SetBinding(Label.TextProperty, new Binding("Name"));
 			var tap = new TapGestureRecognizer();
 			tap.Tapped += tapped;
-			var chip = new Frame { BorderColor = color, BackgroundColor = color, CornerRadius = 25, Padding = new Thickness(5), Margin = new Thickness(1), Content = label };
+			var chip = new Frame
+			{
+				BorderColor = color,
+				BackgroundColor = color,
+				CornerRadius = 25,
+				Padding = new Thickness(5),
+				Margin = new Thickness(1),
+				Content = label
+			};
 			chip.GestureRecognizers.Add(tap);
 			return chip;
 		}));

@@ -1,8 +1,7 @@
 namespace Daldemex.JALVIREL.App;
 
 /// <summary>
-/// Placeholder row shown while a list loads: a rounded box in StartColor, visible while IsLoading
-/// (EndColor is taken but not animated to).
+/// Placeholder row shown while a list loads: a rounded box in StartColor, visible while IsLoading.
 /// </summary>
 public class SkeletonLoaderView : ContentView
 {

@@ -50,7 +50,7 @@ public abstract class MauiApplication : IPlatformApplication
 
 public class MauiAppCompatActivity
 {
-    public Intent Intent { get; set; } = new();
+    public Intent Intent { get; } = new();
     public Android.Views.Window Window { get; } = new();
     public Android.Views.View CurrentFocus => null;
 

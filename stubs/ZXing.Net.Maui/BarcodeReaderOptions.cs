@@ -3,23 +3,19 @@ namespace ZXing.Net.Maui;
 
 public class BarcodeReaderOptions
 {
-    public BarcodeFormats Formats { get; set; } = BarcodeFormats.All;
+    public BarcodeFormats Formats { get; set; }
     public bool AutoRotate { get; set; }
     public bool Multiple { get; set; }
 }
 
-// Bits as in ZXing.BarcodeFormat.
-[Flags]
 public enum BarcodeFormats
 {
-    QrCode = 0x800,
-    All = 0x1FFFFF
+    All
 }
 
 public class BarcodeResult
 {
     public string Value { get; init; }
-    public BarcodeFormats Format { get; init; }
 }
 
 public class BarcodeDetectionEventArgs : EventArgs

@@ -9,6 +9,10 @@ namespace Daldemex.JALVIREL.App.ViewModels;
 [QueryProperty(nameof(Message), nameof(Message))]
 public partial class MessagePageViewModel(IUserService userService, IFileManager fileManager, IWakeLockService wakeLockService) : ObservableObject, IWakeLockViewModel
 {
+    private readonly IUserService _userService = userService;
+    private readonly IFileManager _fileManager = fileManager;
+    private readonly IWakeLockService _wakeLockService = wakeLockService;
+
     private MessageDTO message;
 
     [ObservableProperty]
@@ -32,11 +36,11 @@ public partial class MessagePageViewModel(IUserService userService, IFileManager
     {
         // With Aid 7, Mid 3, Code "abc" and Extension "pdf", the paths are
         // "zalaczniki/7/messages/3/abc.pdf" and "messages/3/abc.pdf".
-        await fileManager.OpenFile($"zalaczniki/{userService.User.Aid}/messages/{a.Mid}/{a.Code}.{a.Extension}", $"messages/{a.Mid}/{a.Code}.{a.Extension}");
+        await _fileManager.OpenFile($"zalaczniki/{_userService.User.Aid}/messages/{a.Mid}/{a.Code}.{a.Extension}", $"messages/{a.Mid}/{a.Code}.{a.Extension}");
     }
 
     public void Beep()
     {
-        wakeLockService.Beep();
+        _wakeLockService.Beep();
     }
 }

@@ -11,23 +11,45 @@ namespace Daldemex.JALVIREL.App.ViewModels;
 
 public partial class SettingsViewModel(MenuViewModel menuViewModel, IUserService userService, IWakeLockService wakeLockService) : ObservableObject, IWakeLockViewModel
 {
-    [ObservableProperty] private string languageText;
-    [ObservableProperty] private string selectedLanguage;
-    [ObservableProperty] private string changePasswordBtnText;
-    [ObservableProperty] private bool changePasswordIsVisible;
-    [ObservableProperty] private string oldPasswordText;
-    [ObservableProperty] private string newPasswordText;
-    [ObservableProperty] private string repeatNewPasswordText;
-    [ObservableProperty] private string oldPassword;
-    [ObservableProperty] private string newPassword;
-    [ObservableProperty] private string repeatNewPassword;
-    [ObservableProperty] private string changeBtnText;
-    [ObservableProperty] private string logoutTitle;
+    private readonly MenuViewModel _menuViewModel = menuViewModel;
+    private readonly IUserService _userService = userService;
+    private readonly IWakeLockService _wakeLockService = wakeLockService;
+
+    [ObservableProperty]
+    private string languageText;
+    [ObservableProperty]
+    private string selectedLanguage;
+    [ObservableProperty]
+    private string changePasswordBtnText;
+    [ObservableProperty]
+    private bool changePasswordIsVisible;
+    [ObservableProperty]
+    private string oldPasswordText;
+    [ObservableProperty]
+    private string newPasswordText;
+    [ObservableProperty]
+    private string repeatNewPasswordText;
+    [ObservableProperty]
+    private string oldPassword;
+    [ObservableProperty]
+    private string newPassword;
+    [ObservableProperty]
+    private string repeatNewPassword;
+    [ObservableProperty]
+    private string changeBtnText;
+    [ObservableProperty]
+    private string logoutTitle;
 
     // The entries start hidden; the icon shows what a tap will do.
-    [ObservableProperty, NotifyPropertyChangedFor(nameof(OldPasswordIcon))] private bool hideOldPassword = true;
-    [ObservableProperty, NotifyPropertyChangedFor(nameof(NewPasswordIcon))] private bool hideNewPassword = true;
-    [ObservableProperty, NotifyPropertyChangedFor(nameof(RepeatNewPasswordIcon))] private bool hideRepeatNewPassword = true;
+    [ObservableProperty]
+    [NotifyPropertyChangedFor(nameof(OldPasswordIcon))]
+    private bool hideOldPassword = true;
+    [ObservableProperty]
+    [NotifyPropertyChangedFor(nameof(NewPasswordIcon))]
+    private bool hideNewPassword = true;
+    [ObservableProperty]
+    [NotifyPropertyChangedFor(nameof(RepeatNewPasswordIcon))]
+    private bool hideRepeatNewPassword = true;
 
     public string OldPasswordIcon => HideOldPassword ? "eye.png" : "eye_off.png";
     public string NewPasswordIcon => HideNewPassword ? "eye.png" : "eye_off.png";
@@ -35,7 +57,7 @@ public partial class SettingsViewModel(MenuViewModel menuViewModel, IUserService
 
     public void SetTexts()
     {
-        menuViewModel.SetCulture();
+        _menuViewModel.SetCulture();
         LanguageText = Resources.Resources.Language;
         SelectedLanguage = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName.ToUpperInvariant();
         ChangePasswordBtnText = Resources.Resources.ChangePassword;
@@ -52,9 +74,9 @@ public partial class SettingsViewModel(MenuViewModel menuViewModel, IUserService
         Beep();
         // German, English, Polish, then German again.
         var next = SelectedLanguage == "DE" ? "en-US" : SelectedLanguage == "EN" ? "pl-PL" : "de-DE";
-        await userService.SetLanguage(new LanguageRequest { LangCode = next });
+        await _userService.SetLanguage(new LanguageRequest { LangCode = next });
         SetTexts();
-        await menuViewModel.SetTexts();
+        await _menuViewModel.SetTexts();
     }
 
     [RelayCommand]
@@ -89,7 +111,7 @@ public partial class SettingsViewModel(MenuViewModel menuViewModel, IUserService
     private async Task ChangeBtnClick()
     {
         Beep();
-        var result = await userService.ChangePassword(new ChangePassword { OldPassword = OldPassword, NewPassword = NewPassword, RepeatNewPassword = RepeatNewPassword });
+        var result = await _userService.ChangePassword(new ChangePassword { OldPassword = OldPassword, NewPassword = NewPassword, RepeatNewPassword = RepeatNewPassword });
         // The fields stay filled after a refusal, so a typo can be mended.
         if (result.IsSuccess)
         {
@@ -104,11 +126,11 @@ public partial class SettingsViewModel(MenuViewModel menuViewModel, IUserService
         Beep();
         // The view model outlives the session, so typed passwords must not wait for the next user.
         OldPassword = NewPassword = RepeatNewPassword = string.Empty;
-        await userService.Logout();
+        await _userService.Logout();
     }
 
     public void Beep()
     {
-        wakeLockService.Beep();
+        _wakeLockService.Beep();
     }
 }

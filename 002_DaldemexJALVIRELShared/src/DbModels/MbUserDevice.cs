@@ -1,7 +1,7 @@
 namespace Daldemex.JALVIREL.Shared.DbModels;
 
 /// <summary>
-/// Navigation type of the user rows; it carries no columns of its own here.
+/// Navigation type of the user rows.
 /// </summary>
 public partial class MbUserDevice
 {

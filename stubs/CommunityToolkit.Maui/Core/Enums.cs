@@ -1,6 +1,6 @@
 // Stand-in for CommunityToolkit.Maui (not served here): option enums.
 namespace CommunityToolkit.Maui.Core;
 
-public enum ToastDuration { Short, Long }
+public enum ToastDuration { Short }
 
-public enum StatusBarStyle { Default, LightContent, DarkContent }
+public enum StatusBarStyle { Default, LightContent }

@@ -25,8 +25,6 @@ public static class StateContainer
 
     public static string GetCurrentState(BindableObject b) => (string)b.GetValue(CurrentStateProperty);
 
-    public static void SetCurrentState(BindableObject b, string value) => b.SetValue(CurrentStateProperty, value);
-
     public static IList<View> GetStateViews(BindableObject b) => (IList<View>)b.GetValue(StateViewsProperty);
 
     static void Apply(BindableObject b)

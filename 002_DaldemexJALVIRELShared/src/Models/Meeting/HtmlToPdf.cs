@@ -1,7 +1,7 @@
 namespace Daldemex.JALVIREL.Shared.Models.Meeting;
 
 /// <summary>
-/// Request of api/meeting/getpdf, which no screen of the app sends.
+/// Request of api/meeting/getpdf.
 /// </summary>
 public class HtmlToPdf
 {
