@@ -84,15 +84,16 @@ public class RuleTests(AppFixture app) : IClassFixture<AppFixture>
     [InlineData(VotingMode.QualifiedMajority3_5Voting, 6, 3, 1, "Angenommen")]
     [InlineData(VotingMode.QualifiedMajority3_5Voting, 5, 3, 2, "Abgelehnt")]
     [InlineData(VotingMode.AllVotesCount, 5, 0, 0, null)]
-    public void FinishedVotingAdoptsByTheVotingMode(VotingMode mode, int yes, int no, int hold, string verdict)
+    [InlineData(VotingMode.SimpleMajorityVoting, 2, 1, 0, "Angenommen", "JA", "NEIN")]
+    public void FinishedVotingAdoptsByTheVotingMode(VotingMode mode, int yes, int no, int hold, string verdict, string yesName = "DAFÜR", string noName = "DAGEGEN")
     {
         var model = new ShowVotingViewModel
         {
             Mode = mode,
             Results =
             [
-                new VotingResult { Name = "DAFÜR", Count = yes },
-                new VotingResult { Name = "DAGEGEN", Count = no },
+                new VotingResult { Name = yesName, Count = yes },
+                new VotingResult { Name = noName, Count = no },
                 new VotingResult { Name = "ENTHALTEN", Count = hold },
                 new VotingResult { Name = "ABWESEND", Count = 7, IsSecret = true }
             ]

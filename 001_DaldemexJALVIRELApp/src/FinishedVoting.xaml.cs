@@ -290,18 +290,17 @@ public partial class FinishedVoting : ContentView
     }
 
     /// <summary>
-    /// Only these spellings are matched against the upper-cased answer name in the adoption checks.
-    /// GetButtonStyle colours extra spellings such as YES, JA and TAK, but those do not count as
-    /// For here.
+    /// Only these spellings are matched against the upper-cased answer name in the adoption checks;
+    /// they are the yes, no and hold spellings that GetButtonStyle colours.
     /// </summary>
     private string[] GetDefaultAnswers(AnswerType type)
     {
         switch (type)
         {
             case AnswerType.For:
-                return new string[] { "ZA", "FOR", "DAFÜR" };
+                return new string[] { "ZA", "JA", "TAK", "FOR", "YES", "DAFÜR" };
             case AnswerType.Against:
-                return new string[] { "PRZECIW", "AGAINST", "DAGEGEN" };
+                return new string[] { "NO", "NIE", "PRZECIW", "AGAINST", "DAGEGEN", "NEIN" };
             case AnswerType.Hold:
                 return new string[] { "WSTRZYMUJĘ SIĘ", "I HOLD", "ENTHALTEN" };
             case AnswerType.NoAnswer:
