@@ -25,6 +25,14 @@ public class LoginJobTests
         s.StartDevice();
         s.Expect("page: MainPage");
         s.Expect("label: Current meetings");
+        s.Quit();
+        s.StopServer();
+        s.StartDevice();
+        s.Expect("page: MainPage");
+        s.StartServer();
+        Thread.Sleep(8000); // the hubs try again within 4 s
+        s.Admin("voting/2/status/3");
+        s.Expect("popup: VotingPopup");
     }
 
     [Fact]
@@ -41,6 +49,12 @@ public class LoginJobTests
         s.Expect("toast: Falscher Benutzername oder Passwort");
         Assert.EndsWith("[Anmelden] = ", s.Expect("entry: LoginEntry"));
         Assert.EndsWith("[Passwort] = ", s.Expect("entry: PasswordEntry"));
+        s.StopServer();
+        s.Type("type LoginEntry anna");
+        s.Type("type PasswordEntry anna123");
+        s.Type("tap LoginButton");
+        s.Expect("toast: ");
+        s.StartServer();
         s.LogIn();
     }
 
@@ -149,6 +163,11 @@ public class PageJobTests
         s.Expect("page: MessagePage");
         s.Expect("label: Neue Sitzungsunterlagen");
         s.Expect("label: Die Unterlagen zum Haushaltsplan 2025 stehen bereit. Beschlussvorlage Erläuterungen");
+        s.Type("tap Einstellungen");
+        s.Expect("page: SettingsPage");
+        s.Type("tap Start");
+        s.Expect("page: MessagePage");
+        Assert.Single(s.Until("label: Einstellungen"), l => l == "  label: Schmidt");
         s.Type("tap Hinweise");
         var path = s.Expect("opened: ")["opened: ".Length..];
         Assert.Equal(Path.Combine(s.DataDir, "files/messages/2/m4c5d6.txt"), path);
@@ -242,6 +261,12 @@ public class LiveJobTests
         s.Expect("label: Angenommen");
         s.Expect("label: NAMENTLICHE LISTE");
         s.Expect("label: Ben Weber");
+        s.StopServer();
+        Thread.Sleep(5000); // longer than the first wait before a restart
+        s.StartServer();
+        Thread.Sleep(8000);
+        s.Admin("voting/2/status/3");
+        s.Expect("button: DAFÜR");
     }
 
     [Fact]

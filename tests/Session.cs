@@ -13,7 +13,7 @@ public sealed class Session : IDisposable
     public static readonly string Root = FindRoot();
     static readonly string Config = Path.GetFileName(Path.GetDirectoryName(AppContext.BaseDirectory.TrimEnd('/')));
 
-    readonly Process _server;
+    Process _server;
     readonly List<string> _lines = new();
     Process _device;
     int _mark;
@@ -27,6 +27,16 @@ public sealed class Session : IDisposable
         listener.Start();
         Url = $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/";
         listener.Stop();
+        StartServer();
+        if (device)
+            StartDevice();
+    }
+
+    /// <summary>
+    /// Starts the server (again) on the session's address, with its seeded state, and waits until it answers.
+    /// </summary>
+    public void StartServer()
+    {
         _server = Start(Path.Combine(Root, "stubs/Server/bin", Config, "net10.0/Server.dll"), $"--urls {Url.TrimEnd('/')}");
         using var http = new HttpClient();
         for (var i = 0; i < 100; i++)
@@ -34,8 +44,15 @@ public sealed class Session : IDisposable
             try { http.GetAsync(Url + "api/user/refresh").Wait(); break; }
             catch { Thread.Sleep(100); }
         }
-        if (device)
-            StartDevice();
+    }
+
+    /// <summary>
+    /// Takes the server away, as a dropped network does.
+    /// </summary>
+    public void StopServer()
+    {
+        _server.Kill(true);
+        _server.WaitForExit();
     }
 
     /// <summary>

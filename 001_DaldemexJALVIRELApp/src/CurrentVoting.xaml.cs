@@ -64,7 +64,7 @@ public partial class CurrentVoting : ContentView
         Button buttonSender = (Button)sender;
         // The answer is found again by the button's text, so two results with the same name always
         // resolve to the first, and the button text must stay equal to the result name.
-        if ((await _meetingService.SendVote(_viewModel.Results.First(r => r.Name == buttonSender.Text))).IsSuccess)
+        if ((await _meetingService.SendVote(_viewModel.Results.First(r => r.Name == buttonSender.Text)))?.IsSuccess == true)
         {
             // Only an accepted vote clears the current voting; a failed send leaves it set.
             _meetingService.CurrentVoting = null;

@@ -11,7 +11,7 @@ namespace Daldemex.JALVIREL.App.Helpers
         public override String Read(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options)
         {
             if (reader.TokenType == JsonTokenType.Number)
-                return reader.GetInt32().ToString();
+                return reader.GetDecimal().ToString(System.Globalization.CultureInfo.InvariantCulture);
             else if (reader.TokenType == JsonTokenType.String)
                 return reader.GetString();
 

@@ -32,10 +32,10 @@ namespace Daldemex.JALVIREL.App.Services
             string targetFile = System.IO.Path.Combine(FileSystem.Current.AppDataDirectory, filePath);
             GetContentTypeByExtension(Path.GetExtension(filePath));
 
-            // Check if the file already exists in the target location
-            if (!File.Exists(targetFile))
+            // Check if the file already exists in the target location; a failed download opens nothing
+            if (!File.Exists(targetFile) && !await DownloadFileFromUrl(sourceUrl, filePath))
             {
-                await DownloadFileFromUrl(sourceUrl, filePath);
+                return;
             }
 
             // Open the file using the preferred application on the platform
@@ -44,13 +44,12 @@ namespace Daldemex.JALVIREL.App.Services
 
         public async Task<bool> DownloadFileFromUrl(string sourceUrl, string targetFileName)
         {
+            // Define the path where the file should be saved
+            string targetFile = System.IO.Path.Combine(FileSystem.Current.AppDataDirectory, targetFileName);
             try
             {
-                // Define the path where the file should be saved
-                string targetFile = System.IO.Path.Combine(FileSystem.Current.AppDataDirectory, targetFileName);
-
                 // Download the file
-                var responseStream = await _httpClient.GetStreamAsync(sourceUrl);
+                using var responseStream = await _httpClient.GetStreamAsync(sourceUrl);
 
                 // Ensure the directory exists, handling nested directories
                 Directory.CreateDirectory(Path.GetDirectoryName(targetFile)!);
@@ -61,6 +60,8 @@ namespace Daldemex.JALVIREL.App.Services
             }
             catch (Exception)
             {
+                // A download that broke off leaves no partial file to be opened later
+                File.Delete(targetFile);
                 return false;
             }
         }

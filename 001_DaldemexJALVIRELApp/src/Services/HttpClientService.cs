@@ -45,11 +45,20 @@ namespace Daldemex.JALVIREL.App.Services
             if (value != null)
                 request.Content = JsonContent.Create(value, options: _options);
 
-            using var response = await _httpClient.SendAsync(request);
-            // Only GetByteArrayAsync asks for raw bytes; everything else is JSON.
-            if (typeof(T) == typeof(byte[]))
-                return (T)(object)await response.Content.ReadAsByteArrayAsync();
-            return await response.Content.ReadFromJsonAsync<T>(_options);
+            try
+            {
+                using var response = await _httpClient.SendAsync(request);
+                // Only GetByteArrayAsync asks for raw bytes; everything else is JSON.
+                if (typeof(T) == typeof(byte[]))
+                    return (T)(object)await response.Content.ReadAsByteArrayAsync();
+                return await response.Content.ReadFromJsonAsync<T>(_options);
+            }
+            // No connection, or a reply without a JSON body, gives null, as the services' nullable
+            // results expect.
+            catch (Exception e) when (e is HttpRequestException or JsonException)
+            {
+                return default;
+            }
         }
     }
 }

@@ -44,7 +44,7 @@ namespace Daldemex.JALVIREL.App.Services
         public async Task<Response<ClientUserDTO>> Login(LoginViewModel request)
         {
             var response = await _httpClientService.Post<Response<ClientUserDTO>>("api/user/login", request);
-            if (response.IsSuccess)
+            if (response?.IsSuccess == true)
             {
                 // The stored user is replaced only on success, so a failed login keeps the
                 // previous session.
@@ -57,7 +57,7 @@ namespace Daldemex.JALVIREL.App.Services
                 if (response?.Data?.CurrentVotingId != null)
                 {
                     var voting = await _meetingService.GetVotingViewModel((response?.Data?.CurrentVotingId).Value);
-                    if (voting.IsSuccess)
+                    if (voting?.IsSuccess == true)
                     {
                         _meetingService.CurrentVoting = voting.Data;
                     }
@@ -72,7 +72,7 @@ namespace Daldemex.JALVIREL.App.Services
         public async Task<Response<ClientUserDTO>> Refresh()
         {
             var response = await _httpClientService.Get<Response<ClientUserDTO>>("api/user/refresh");
-            if (response.IsSuccess)
+            if (response?.IsSuccess == true)
             {
                 User = response?.Data;
                 await _localStorageService.SetItem(_userKey, User);
@@ -81,7 +81,7 @@ namespace Daldemex.JALVIREL.App.Services
                 if (response?.Data?.CurrentVotingId != null)
                 {
                     var voting = await _meetingService.GetVotingViewModel((response?.Data?.CurrentVotingId).Value);
-                    if (voting.IsSuccess)
+                    if (voting?.IsSuccess == true)
                     {
                         _meetingService.CurrentVoting = voting.Data;
                     }

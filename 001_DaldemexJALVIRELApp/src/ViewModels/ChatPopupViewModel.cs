@@ -37,7 +37,7 @@ public partial class ChatPopupViewModel : ObservableObject, IWakeLockService
         Id = id;
         var result = await _meetingService.GetChat(Id.ToString());
 
-        if (result.IsSuccess)
+        if (result?.IsSuccess == true)
         {
             // Replacing the whole collection raises OnChatMessagesChanged, which rebinds the list.
             // On failure the previous messages stay.
@@ -54,7 +54,7 @@ public partial class ChatPopupViewModel : ObservableObject, IWakeLockService
         var model = new ChatDTO { Message = Message, Uid = _userService.User.Id, PId = Id };
         var result = await _meetingService.UpdateChat(model);
 
-        if (result.IsSuccess)
+        if (result?.IsSuccess == true)
         {
             // The server's returned list replaces the local one. The input is cleared only on
             // success, so a failed send keeps the typed text.
@@ -82,9 +82,10 @@ public partial class ChatPopupViewModel : ObservableObject, IWakeLockService
         {
             (Shell.Current.CurrentPage.BindingContext as IWakeLockViewModel).Beep();
 
-            // ChatListView must be set by the view before any messages arrive.
-            ChatListView.ItemsSource = ChatMessages;
-            ChatListView.ScrollToLast<ChatDTO>();
+            // ChatListView is set once the chat popup has been opened; before that only the
+            // messages are kept.
+            ChatListView?.ItemsSource = ChatMessages;
+            ChatListView?.ScrollToLast<ChatDTO>();
         });
     }
 }

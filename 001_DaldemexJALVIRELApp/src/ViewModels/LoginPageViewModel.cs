@@ -99,7 +99,7 @@ namespace Daldemex.JALVIREL.App.ViewModels
                         _ = ShowLoadingPopup();
                         _keyboardHelper.HideKeyboard();
                         var loginResponse = await _userService.Login(new LoginViewModel { Login = Login, Password = Password, Qrcode = qrcode });
-                        if (loginResponse.IsSuccess)
+                        if (loginResponse?.IsSuccess == true)
                         {
                             // The push token is sent on a pool thread so navigation to the main
                             // page does not wait for it.
@@ -108,7 +108,7 @@ namespace Daldemex.JALVIREL.App.ViewModels
                         }
                         else
                         {
-                            await Toast.Make(loginResponse.Alert.Message, CommunityToolkit.Maui.Core.ToastDuration.Short, 14).Show();
+                            await Toast.Make(loginResponse?.Alert?.Message, CommunityToolkit.Maui.Core.ToastDuration.Short, 14).Show();
                             ClearView();
                         }
                         loginInProgress = false;

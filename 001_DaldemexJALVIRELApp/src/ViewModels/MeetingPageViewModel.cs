@@ -4,6 +4,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using Microsoft.AspNetCore.SignalR.Client;
 using Microsoft.Extensions.DependencyInjection;
+using Daldemex.JALVIREL.App.Extensions;
 using Daldemex.JALVIREL.App.Interfaces;
 using Daldemex.JALVIREL.App.Services;
 using Daldemex.JALVIREL.Shared.Enums;
@@ -122,7 +123,7 @@ public partial class MeetingPageViewModel
         // The hub URL is the base address with "Meeting" appended. This needs a trailing slash:
         // ".../api/" becomes ".../api/Meeting".
         _hubConnectionMeeting = new HubConnectionBuilder().WithUrl($"{_httpClient.BaseAddress?.ToString()}Meeting").Build(); 
-        await _hubConnectionMeeting.StartAsync();
+        await _hubConnectionMeeting.StartUntilConnectedAsync();
         await _hubConnectionMeeting.SendAsync("JoinMeetingAsync", Meeting.Id.ToString());
         _hubConnectionMeeting.Closed += async (error) =>
         {
@@ -179,7 +180,7 @@ public partial class MeetingPageViewModel
     {
         var model = await _meetingService.GetVotingViewModel(id);
         // Nothing is shown when the voting fetch fails.
-        if (model.IsSuccess)
+        if (model?.IsSuccess == true)
         {
             _meetingService.CurrentVoting = model.Data;   
             try

@@ -1,3 +1,4 @@
+using Daldemex.JALVIREL.App.Extensions;
 using Daldemex.JALVIREL.App.Interfaces;
 using Daldemex.JALVIREL.App.Services;
 using Daldemex.JALVIREL.Shared.Models.Hub;
@@ -73,7 +74,7 @@ namespace Daldemex.JALVIREL.App.ViewModels
             var discussionUsersResponse = await _meetingService.GetDiscussionUsers();
 
             // On failure the previously stored list is kept.
-            if (discussionUsersResponse.IsSuccess)
+            if (discussionUsersResponse?.IsSuccess == true)
             {
                 _meetingService.DiscussionUsers = discussionUsersResponse.Data;
             }
@@ -114,7 +115,7 @@ namespace Daldemex.JALVIREL.App.ViewModels
             if (_meetingService.DiscussionUsers.Any(du => du.UId == _userService.User.Id))
             {
                 var leaveDiscussionResponse = await _meetingService.LeaveDiscussion();
-                if(leaveDiscussionResponse.IsSuccess)
+                if(leaveDiscussionResponse?.IsSuccess == true)
                 {
                     var snackbar = Snackbar.Make(Resources.Resources.LeaveDiscussion, actionButtonText: "OK", duration: TimeSpan.FromSeconds(3), view: View);
                     await snackbar.Show();
@@ -124,7 +125,7 @@ namespace Daldemex.JALVIREL.App.ViewModels
             {
                 var joinDiscussionResponse = await _meetingService.JoinDiscussion();
 
-                if (joinDiscussionResponse.IsSuccess)
+                if (joinDiscussionResponse?.IsSuccess == true)
                 {
                     var snackbar = Snackbar.Make(Resources.Resources.JoinDiscussion, actionButtonText: "OK", duration: TimeSpan.FromSeconds(3), view: View);
                     await snackbar.Show();
@@ -239,7 +240,7 @@ namespace Daldemex.JALVIREL.App.ViewModels
 
         private async Task StartSignalRHubs()
         {
-            await _hubConnectionGroup.StartAsync();
+            await _hubConnectionGroup.StartUntilConnectedAsync();
 
             // Each group id is joined by its string form. Handlers are registered after the start
             // and joins.
@@ -251,7 +252,7 @@ namespace Daldemex.JALVIREL.App.ViewModels
                 // Next(0, 5) excludes 5, so the delay is 0, 1000, 2000, 3000 or 4000 ms. This
                 // keeps reconnecting clients from all restarting at the same moment.
                 await Task.Delay(new Random().Next(0, 5) * 1000);
-                await _hubConnectionGroup.StartAsync();
+                await _hubConnectionGroup.StartUntilConnectedAsync();
 
                 // SignalR group membership belongs to a connection, so every group is joined again
                 // after a restart.
@@ -301,14 +302,19 @@ namespace Daldemex.JALVIREL.App.ViewModels
                     }
                     else
                     {
-                        try
+                        // Closed on the main thread as well, after a popup that is still being
+                        // shown there.
+                        Microsoft.Maui.ApplicationModel.MainThread.InvokeOnMainThreadAsync(() =>
                         {
-                            if (CurrentPopup != null)
-                                CurrentPopup?.Close();
-                        }
-                        catch
-                        {
-                        }
+                            try
+                            {
+                                if (CurrentPopup != null)
+                                    CurrentPopup?.Close();
+                            }
+                            catch
+                            {
+                            }
+                        });
                     }
 
 
@@ -323,20 +329,23 @@ namespace Daldemex.JALVIREL.App.ViewModels
                 {
                     _meetingService.CurrentVoting = null;
 
-                    try
+                    Microsoft.Maui.ApplicationModel.MainThread.InvokeOnMainThreadAsync(() =>
                     {
-                        if (CurrentPopup != null)
-                            CurrentPopup?.Close();
-                    }
-                    catch
-                    {
-                    }
+                        try
+                        {
+                            if (CurrentPopup != null)
+                                CurrentPopup?.Close();
+                        }
+                        catch
+                        {
+                        }
+                    });
                 }
 
 
             });
 
-            await _hubConnectionCustomer.StartAsync();
+            await _hubConnectionCustomer.StartUntilConnectedAsync();
 
             // The customer hub is joined with the user's Aid as a string.
             await _hubConnectionCustomer.SendAsync("JoinCustomerAsync", _userService.User.Aid.ToString());
@@ -344,7 +353,7 @@ namespace Daldemex.JALVIREL.App.ViewModels
             _hubConnectionCustomer.Closed += async (error) =>
             {
                 await Task.Delay(new Random().Next(0, 5) * 1000);
-                await _hubConnectionCustomer.StartAsync();
+                await _hubConnectionCustomer.StartUntilConnectedAsync();
 
                 // The customer group is joined again after a restart for the same reason.
                 await _hubConnectionCustomer.SendAsync("JoinCustomerAsync", _userService.User.Aid.ToString());

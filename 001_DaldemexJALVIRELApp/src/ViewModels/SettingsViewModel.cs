@@ -113,11 +113,11 @@ public partial class SettingsViewModel(MenuViewModel menuViewModel, IUserService
         Beep();
         var result = await _userService.ChangePassword(new ChangePassword { OldPassword = OldPassword, NewPassword = NewPassword, RepeatNewPassword = RepeatNewPassword });
         // The fields stay filled after a refusal, so a typo can be mended.
-        if (result.IsSuccess)
+        if (result?.IsSuccess == true)
         {
             OldPassword = NewPassword = RepeatNewPassword = string.Empty;
         }
-        await Toast.Make(result.Alert?.Message, ToastDuration.Short, 14).Show();
+        await Toast.Make(result?.Alert?.Message, ToastDuration.Short, 14).Show();
     }
 
     [RelayCommand]
