@@ -117,7 +117,7 @@ public class RuleTests(AppFixture app) : IClassFixture<AppFixture>
 
         var (button, bar) = app.Run(async () => (
             new CurrentVoting(model, null, app.Services).GetButtonStyle(answer).Background,
-            new FinishedVoting(model).GetButtonStyle(answer).Stroke));
+            new FinishedVoting(model).GetButtonStyle(answer).Background));
 
         Assert.Equal(new Microsoft.Maui.Graphics.Color(red, green, blue), button);
         Assert.Equal(button, bar);

@@ -133,7 +133,6 @@ public partial class FinishedVoting : ContentView
 
                 foreach (var userId in result.UsersIds)
                 {
-                    FlexLayout usernameFlexLayout = flexLayout;
                     Label usernameLabel = new Label
                     {
                         Text = viewModel.Users.FirstOrDefault(user => user.UserId == userId)?.UserName ?? string.Empty,
@@ -144,7 +143,7 @@ public partial class FinishedVoting : ContentView
                         BackgroundColor = buttonBorder,
                         TextColor = buttonTextColor
                     };
-                    usernameFlexLayout.Add(usernameLabel);
+                    flexLayout.Add(usernameLabel);
                 }
 
                 wrapStackLayout.Add(flexLayout);
@@ -200,7 +199,7 @@ public partial class FinishedVoting : ContentView
     /// Matches the answer name exactly and case-sensitively. Each case returns a bar colour and a
     /// readable text colour. Unrecognised answers get light grey with black text.
     /// </summary>
-    public (Color Stroke, Color BackgroundColor) GetButtonStyle(string answerName)
+    public (Color Background, Color Text) GetButtonStyle(string answerName)
     {
         switch (answerName)
         {

@@ -39,9 +39,8 @@ public partial class MessagePage : ContentPage
 
     private void TapGestureRecognizer_Tapped(object sender, EventArgs e)
     {
-        Frame myFrame = (Frame)sender;
         // Each attachment Frame's BindingContext is the attachment it was templated from.
-        _viewModel.DownloadAndOpenFile((Shared.Models.Messages.MessagesAttachmentDTO)myFrame.BindingContext);
+        _viewModel.DownloadAndOpenFile((Shared.Models.Messages.MessagesAttachmentDTO)((Frame)sender).BindingContext);
     }
 
     private void Beep(object sender, EventArgs e)

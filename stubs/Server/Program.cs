@@ -197,7 +197,7 @@ admin.MapPost("/account/{aid:int}/{what}/{state}", (int aid, string what, string
         return true;
     });
 });
-admin.MapPost("/speaker/{uid:int}/accept", (int uid) => ChangeSpeaker(uid, (a, d) => d.Status = (int)DiscussionStatus.Approved));
+admin.MapPost("/speaker/{uid:int}/accept", (int uid) => ChangeSpeaker(uid, (a, d) => d.Status = DiscussionStatus.Approved));
 admin.MapPost("/speaker/{uid:int}/end", (int uid) => ChangeSpeaker(uid, (a, d) => a.Speakers.Remove(d)));
 admin.MapPost("/point/{id:int}/open", async (int id) =>
 {
@@ -207,7 +207,7 @@ admin.MapPost("/point/{id:int}/open", async (int id) =>
         m = s.D.Meetings.FirstOrDefault(x => x.Points.Any(p => p.Id == id));
         if (m == null) return Fail(404, T(null, "notFound"));
         foreach (var p in m.Points)
-            p.Status = p.Id == id ? (int)PointStatus.OPEN : p.Status == (int)PointStatus.OPEN ? (int)PointStatus.CLOSED : p.Status;
+            p.Status = p.Id == id ? PointStatus.OPEN : p.Status == PointStatus.OPEN ? PointStatus.CLOSED : p.Status;
         push = s.MeetingRefresh(m);
     }
     await meetingHub.Clients.Group(m.Id.ToString()).SendAsync("RefreshMeeting", push);
@@ -266,7 +266,7 @@ async Task<IResult> Speakers(HttpContext c, bool join)
         var a = s.Acc(u.Aid);
         if (join && !a.DiscussionOn) return Fail(400, T(u.Lang, "discussionClosed"));
         if (!join) a.Speakers.RemoveAll(d => d.UId == u.Id);
-        else if (!a.Speakers.Any(d => d.UId == u.Id)) a.Speakers.Add(new DiscussionDTO { UId = u.Id, Status = (int)DiscussionStatus.Waiting });
+        else if (!a.Speakers.Any(d => d.UId == u.Id)) a.Speakers.Add(new DiscussionDTO { UId = u.Id, Status = DiscussionStatus.Waiting });
         cr = State.Customer(a);
     }
     await customerHub.Clients.Group(u.Aid.ToString()).SendAsync("RefreshCustomer", cr);

@@ -4,6 +4,7 @@ using Daldemex.JALVIREL.Shared.DbModels;
 using Daldemex.JALVIREL.Shared.Enums;
 using Daldemex.JALVIREL.Shared.Models.Hub;
 using Daldemex.JALVIREL.Shared.Models.Meeting;
+using Daldemex.JALVIREL.Shared.Models.Meeting.Enums;
 using Daldemex.JALVIREL.Shared.Models.Messages;
 using Daldemex.JALVIREL.Shared.Models.Resources;
 using Daldemex.JALVIREL.Shared.Models.User;
@@ -16,7 +17,7 @@ public class Answer { public int Id { get; set; } public string Name { get; set;
 public class Vote { public int UserId { get; set; } public int AnswerId { get; set; } }
 public class Voting { public int Id { get; set; } public string Name { get; set; } public int Status { get; set; } public VotingMode Mode { get; set; } public bool IsOpen { get; set; } public List<Vote> Votes { get; set; } = new(); public long Changed { get; set; } }
 public class Attachment { public int Id { get; set; } public string Name { get; set; } public string Code { get; set; } public string Extension { get; set; } public string File { get; set; } }
-public class Point { public int Id { get; set; } public string Number { get; set; } public string Name { get; set; } public int Status { get; set; } public List<Attachment> Attachments { get; set; } = new(); public List<Voting> Votings { get; set; } = new(); }
+public class Point { public int Id { get; set; } public string Number { get; set; } public string Name { get; set; } public PointStatus Status { get; set; } public List<Attachment> Attachments { get; set; } = new(); public List<Voting> Votings { get; set; } = new(); }
 public class Meeting { public int Id { get; set; } public int Aid { get; set; } public string Name { get; set; } public int Days { get; set; } public string Time { get; set; } public DateTime Start { get; set; } public List<int> Groups { get; set; } = new(); public List<Point> Points { get; set; } = new(); public List<ChatDTO> Chat { get; set; } = new(); }
 public class Message { public int Id { get; set; } public int Aid { get; set; } public string Title { get; set; } public int Days { get; set; } public string Time { get; set; } public DateTime StartAt { get; set; } public string Text { get; set; } public List<Attachment> Attachments { get; set; } = new(); }
 public class Seed { public List<Account> Accounts { get; set; } public List<User> Users { get; set; } public List<Answer> Answers { get; set; } public List<Meeting> Meetings { get; set; } public List<Message> Messages { get; set; } public List<ResourceDTO> Resources { get; set; } }

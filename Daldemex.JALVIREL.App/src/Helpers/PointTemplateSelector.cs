@@ -14,7 +14,7 @@ namespace Daldemex.JALVIREL.App.Helpers
         protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
         {
 
-            if (((Shared.Models.Meeting.PointDTO)item).Status == (int)PointStatus.OPEN)
+            if (((Shared.Models.Meeting.PointDTO)item).Status == PointStatus.OPEN)
             {
                 return SelectedTemplate;
             }

@@ -21,7 +21,7 @@ namespace Daldemex.JALVIREL.App.Helpers
 
         public override void Write(Utf8JsonWriter writer, String value, JsonSerializerOptions options)
         {
-            writer.WriteStringValue((string)value);
+            writer.WriteStringValue(value);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Daldemex.JALVIREL.App.Services
         {
             try
             {
-                byte[] arr = Convert.FromBase64String(elem);
+                byte[] encryptedBytes = Convert.FromBase64String(elem);
                 var result = string.Empty;
                 using (Aes aes = Aes.Create())
                 {
@@ -22,11 +22,11 @@ namespace Daldemex.JALVIREL.App.Services
                     aes.Key = key;
                     aes.IV = iv;
                     ICryptoTransform decryptor = aes.CreateDecryptor(key, iv);
-                    using (MemoryStream memoryStream = new MemoryStream(arr))
+                    using (MemoryStream memoryStream = new MemoryStream(encryptedBytes))
                     {
-                        using (CryptoStream cryptoStream = new CryptoStream((Stream)memoryStream, decryptor, CryptoStreamMode.Read))
+                        using (CryptoStream cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read))
                         {
-                            using (StreamReader streamReader = new StreamReader((Stream)cryptoStream))
+                            using (StreamReader streamReader = new StreamReader(cryptoStream))
                             {
                                 result = streamReader.ReadToEnd();
                             }
@@ -55,9 +55,9 @@ namespace Daldemex.JALVIREL.App.Services
                     ICryptoTransform encryptor = aes.CreateEncryptor(key, iv);
                     using (MemoryStream memoryStream = new MemoryStream())
                     {
-                        using (CryptoStream cryptoStream = new CryptoStream((Stream)memoryStream, encryptor, CryptoStreamMode.Write))
+                        using (CryptoStream cryptoStream = new CryptoStream(memoryStream, encryptor, CryptoStreamMode.Write))
                         {
-                            using (StreamWriter streamWriter = new StreamWriter((Stream)cryptoStream))
+                            using (StreamWriter streamWriter = new StreamWriter(cryptoStream))
                             {
                                 streamWriter.Write(elem);
                             }

@@ -24,6 +24,6 @@ public interface IUserService
     /// <summary>
     /// Registers the device token for push messages.
     /// </summary>
-    Task SetFmcToken(string fmcToken);
+    Task SetFcmToken(string fcmToken);
     Task Logout();
 }

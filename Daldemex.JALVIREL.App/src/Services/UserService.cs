@@ -111,9 +111,9 @@ namespace Daldemex.JALVIREL.App.Services
             await Shell.Current.GoToAsync($"///LoginPage");
         }
 
-        public async Task SetFmcToken(string fmcToken)
+        public async Task SetFcmToken(string fcmToken)
         {
-            await _httpClientService.Post<object>("api/user/setfcm", new FcmToken(fmcToken));
+            await _httpClientService.Post<object>("api/user/setfcm", new FcmToken(fcmToken));
         }
 
         public async Task<Response<object>> ChangePassword(ChangePassword request)

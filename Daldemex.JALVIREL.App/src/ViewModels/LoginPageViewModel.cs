@@ -120,7 +120,7 @@ namespace Daldemex.JALVIREL.App.ViewModels
 
         public async Task GetAndSendFcmToken()
         {
-            _ = _userService.SetFmcToken(null);
+            _ = _userService.SetFcmToken(null);
         }
 
         public void Beep()
@@ -137,8 +137,7 @@ namespace Daldemex.JALVIREL.App.ViewModels
                 CurrentLoadingPopup.Close();
             }
 
-            LoadingPopup LoadingPopup = new LoadingPopup();
-            CurrentLoadingPopup = LoadingPopup;
+            CurrentLoadingPopup = new LoadingPopup();
 
             await MainThread.InvokeOnMainThreadAsync(async () =>
                 await Shell.Current.CurrentPage.ShowPopupAsync(CurrentLoadingPopup)

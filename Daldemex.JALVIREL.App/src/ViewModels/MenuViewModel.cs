@@ -1,6 +1,7 @@
 using Daldemex.JALVIREL.App.Extensions;
 using Daldemex.JALVIREL.App.Interfaces;
 using Daldemex.JALVIREL.App.Services;
+using Daldemex.JALVIREL.Shared.Enums;
 using Daldemex.JALVIREL.Shared.Models.Hub;
 using Daldemex.JALVIREL.Shared.Models.Meeting;
 using Daldemex.JALVIREL.Shared.Models.User;
@@ -366,15 +367,15 @@ namespace Daldemex.JALVIREL.App.ViewModels
 
                 
 
-                // Status 3 is compared between the incoming list and the stored one. The stored
-                // list is only replaced further down, so these checks must run before that
+                // The Approved status is compared between the incoming list and the stored one. The
+                // stored list is only replaced further down, so these checks must run before that
                 // assignment or no change would ever be seen.
-                if (context.DiscussionUsers.Any(u => u.UId == _userService.User.Id && u.Status == 3) && !_meetingService.DiscussionUsers.Any(u => u.UId == _userService.User.Id && u.Status == 3))
+                if (context.DiscussionUsers.Any(u => u.UId == _userService.User.Id && u.Status == DiscussionStatus.Approved) && !_meetingService.DiscussionUsers.Any(u => u.UId == _userService.User.Id && u.Status == DiscussionStatus.Approved))
                 {
                     var snackbar = Snackbar.Make(Resources.Resources.DiscussionUserAccepted, actionButtonText: "OK", duration: TimeSpan.FromSeconds(3), view: View);
                     await snackbar.Show();
                 }
-                else if (_meetingService.DiscussionUsers.Any(u => u.UId == _userService.User.Id && u.Status == 3) && !context.DiscussionUsers.Any(u => u.UId == _userService.User.Id && u.Status == 3))
+                else if (_meetingService.DiscussionUsers.Any(u => u.UId == _userService.User.Id && u.Status == DiscussionStatus.Approved) && !context.DiscussionUsers.Any(u => u.UId == _userService.User.Id && u.Status == DiscussionStatus.Approved))
                 {
                     var snackbar = Snackbar.Make(Resources.Resources.StatementConcluded, actionButtonText: "OK", duration: TimeSpan.FromSeconds(3), view: View);
 

@@ -1,7 +1,9 @@
+using Daldemex.JALVIREL.Shared.Models.Meeting.Enums;
+
 namespace Daldemex.JALVIREL.Shared.Models.Meeting;
 
 /// <summary>
-/// Agenda point; Status holds a PointStatus number.
+/// Agenda point; Status is sent as its number.
 /// </summary>
 public class PointDTO
 {
@@ -11,7 +13,7 @@ public class PointDTO
 
     public string Name { get; set; }
 
-    public int Status { get; set; }
+    public PointStatus Status { get; set; }
 
     public List<AttachmentDTO> Attachments { get; set; } = new List<AttachmentDTO>();
 
