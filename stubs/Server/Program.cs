@@ -44,10 +44,10 @@ api.MapPost("/user/login", (LoginViewModel r) =>
     {
         if (!string.IsNullOrEmpty(r.Qrcode))
         {
-            var q = s.D.Users.FirstOrDefault(u => u.Qrcode == r.Qrcode);
+            var q = s.Seed.Users.FirstOrDefault(u => u.Qrcode == r.Qrcode);
             return q == null ? Fail(400, T(null, "qrcode")) : Ok(s.ClientUser(q, s.Issue(q)));
         }
-        var named = s.D.Users.FirstOrDefault(u => string.Equals(u.Login, r.Login?.Trim(), StringComparison.OrdinalIgnoreCase));
+        var named = s.Seed.Users.FirstOrDefault(u => string.Equals(u.Login, r.Login?.Trim(), StringComparison.OrdinalIgnoreCase));
         if (named == null || named.Password != r.Password) return Fail(400, T(named?.Lang, "login"));
         return Ok(s.ClientUser(named, s.Issue(named)));
     }
@@ -103,7 +103,7 @@ api.MapPost("/voting/send", async (HttpContext c, VotingResult r) =>
     lock (s.Lock)
     {
         var v = s.VotingFor(u, r.VotingId);
-        if (v == null || !s.D.Answers.Any(a => a.Id == r.AnswerId)) return NotFound(c);
+        if (v == null || !s.Seed.Answers.Any(a => a.Id == r.AnswerId)) return NotFound(c);
         if (v.Status is not (2 or 3)) return Fail(400, T(u.Lang, "votingClosed"));
         if (v.Votes.Any(x => x.UserId == u.Id)) return Fail(400, T(u.Lang, "voted"));
         v.Votes.Add(new Vote { UserId = u.Id, AnswerId = r.AnswerId });
@@ -113,7 +113,7 @@ api.MapPost("/voting/send", async (HttpContext c, VotingResult r) =>
     return Ok<object>(null, T(u.Lang, "voteSaved"));
 });
 
-api.MapGet("/resource/get/{id:int}", (HttpContext c, int id) => { lock (s.Lock) return s.D.Resources.FirstOrDefault(x => x.Id == id) is { } x ? Ok(x) : NotFound(c); });
+api.MapGet("/resource/get/{id:int}", (HttpContext c, int id) => { lock (s.Lock) return s.Seed.Resources.FirstOrDefault(x => x.Id == id) is { } x ? Ok(x) : NotFound(c); });
 
 api.MapGet("/chat/get/{id:int}", (HttpContext c, int id) =>
 {
@@ -129,7 +129,7 @@ api.MapPost("/chat/update", async (HttpContext c, ChatDTO r) =>
         if (m == null) return NotFound(c);
         if (!s.Acc(u.Aid).ChatOn) return Fail(400, T(u.Lang, "chatClosed"));
         if (string.IsNullOrWhiteSpace(r.Message)) return Fail(400, T(u.Lang, "emptyMessage"));
-        var id = s.D.Meetings.SelectMany(x => x.Chat).Select(x => x.Id).DefaultIfEmpty().Max() + 1;
+        var id = s.Seed.Meetings.SelectMany(x => x.Chat).Select(x => x.Id).DefaultIfEmpty().Max() + 1;
         m.Chat.Add(new ChatDTO { Id = id, Uid = u.Id, PId = m.Id, Message = r.Message.Trim(), User = State.FullName(u), CreatedFormatedString = DateTime.Now.ToString("dd.MM.yyyy HH:mm") });
         list = m.Chat.ToList();
         push = s.MeetingRefresh(m);
@@ -145,11 +145,11 @@ api.MapGet("/discussion/leave", (Delegate)((HttpContext c) => Speakers(c, false)
 
 api.MapGet("/message/getusermessages", (HttpContext c) =>
 {
-    lock (s.Lock) return Ok(s.D.Messages.Where(m => m.Aid == Me(c).Aid).OrderByDescending(m => m.StartAt).Select(State.MessageDto).ToList());
+    lock (s.Lock) return Ok(s.Seed.Messages.Where(m => m.Aid == Me(c).Aid).OrderByDescending(m => m.StartAt).Select(State.MessageDto).ToList());
 });
 api.MapGet("/message/get/{id:int}", (HttpContext c, int id) =>
 {
-    lock (s.Lock) return s.D.Messages.FirstOrDefault(m => m.Id == id && m.Aid == Me(c).Aid) is { } m ? Ok(State.MessageDto(m)) : NotFound(c);
+    lock (s.Lock) return s.Seed.Messages.FirstOrDefault(m => m.Id == id && m.Aid == Me(c).Aid) is { } m ? Ok(State.MessageDto(m)) : NotFound(c);
 });
 api.MapFallback((HttpContext c) => NotFound(c));
 
@@ -157,12 +157,12 @@ api.MapFallback((HttpContext c) => NotFound(c));
 app.MapGet("/zalaczniki/{aid:int}/{pid:int}/{file}", (int aid, int pid, string file) =>
 {
     lock (s.Lock)
-        return Download(s.D.Meetings.Where(m => m.Aid == aid).SelectMany(m => m.Points).Where(p => p.Id == pid).SelectMany(p => p.Attachments), file);
+        return Download(s.Seed.Meetings.Where(m => m.Aid == aid).SelectMany(m => m.Points).Where(p => p.Id == pid).SelectMany(p => p.Attachments), file);
 });
 app.MapGet("/zalaczniki/{aid:int}/messages/{mid:int}/{file}", (int aid, int mid, string file) =>
 {
     lock (s.Lock)
-        return Download(s.D.Messages.Where(m => m.Aid == aid && m.Id == mid).SelectMany(m => m.Attachments), file);
+        return Download(s.Seed.Messages.Where(m => m.Aid == aid && m.Id == mid).SelectMany(m => m.Attachments), file);
 });
 
 app.MapHub<MeetingHub>("/Meeting");
@@ -204,7 +204,7 @@ admin.MapPost("/point/{id:int}/open", async (int id) =>
     Meeting m; MeetingRefresh push;
     lock (s.Lock)
     {
-        m = s.D.Meetings.FirstOrDefault(x => x.Points.Any(p => p.Id == id));
+        m = s.Seed.Meetings.FirstOrDefault(x => x.Points.Any(p => p.Id == id));
         if (m == null) return Fail(404, T(null, "notFound"));
         foreach (var p in m.Points)
             p.Status = p.Id == id ? PointStatus.OPEN : p.Status == PointStatus.OPEN ? PointStatus.CLOSED : p.Status;
@@ -248,7 +248,7 @@ async Task<IResult> ChangeAccount(int aid, Func<Account, bool> change)
 Task<IResult> ChangeSpeaker(int uid, Action<Account, DiscussionDTO> change)
 {
     int aid;
-    lock (s.Lock) aid = s.D.Users.FirstOrDefault(u => u.Id == uid)?.Aid ?? 0;
+    lock (s.Lock) aid = s.Seed.Users.FirstOrDefault(u => u.Id == uid)?.Aid ?? 0;
     return ChangeAccount(aid, a =>
     {
         var d = a.Speakers.FirstOrDefault(x => x.UId == uid);

@@ -25,16 +25,16 @@ public class Seed { public List<Account> Accounts { get; set; } public List<User
 public class State
 {
     public readonly object Lock = new();
-    public Seed D;
+    public Seed Seed;
     readonly List<Token> tokens = new();
     long ticks;
 
     public static State Load(string path)
     {
-        var d = JsonSerializer.Deserialize<Seed>(File.ReadAllText(path), new JsonSerializerOptions(JsonSerializerDefaults.Web) { ReadCommentHandling = JsonCommentHandling.Skip });
-        var s = new State { D = d };
-        foreach (var m in d.Meetings) m.Start = DateTime.Today.AddDays(m.Days).Add(TimeSpan.Parse(m.Time));
-        foreach (var m in d.Messages) m.StartAt = DateTime.Today.AddDays(m.Days).Add(TimeSpan.Parse(m.Time));
+        var seed = JsonSerializer.Deserialize<Seed>(File.ReadAllText(path), new JsonSerializerOptions(JsonSerializerDefaults.Web) { ReadCommentHandling = JsonCommentHandling.Skip });
+        var s = new State { Seed = seed };
+        foreach (var m in seed.Meetings) m.Start = DateTime.Today.AddDays(m.Days).Add(TimeSpan.Parse(m.Time));
+        foreach (var m in seed.Messages) m.StartAt = DateTime.Today.AddDays(m.Days).Add(TimeSpan.Parse(m.Time));
         foreach (var v in s.AllVotings) v.Changed = s.Tick();
         return s;
     }
@@ -51,17 +51,17 @@ public class State
     public void Drop(string code) => tokens.RemoveAll(t => t.Code == code);
 
     public User UserOf(string code) =>
-        tokens.FirstOrDefault(t => t.Code == code && t.ExpireAt > DateTime.Now) is { } t ? D.Users.FirstOrDefault(u => u.Id == t.UserId) : null;
+        tokens.FirstOrDefault(t => t.Code == code && t.ExpireAt > DateTime.Now) is { } t ? Seed.Users.FirstOrDefault(u => u.Id == t.UserId) : null;
 
-    public Account Acc(int aid) => D.Accounts.FirstOrDefault(a => a.Id == aid);
+    public Account Acc(int aid) => Seed.Accounts.FirstOrDefault(a => a.Id == aid);
 
     public static string FullName(User u) => $"{u.FirstName} {u.LastName}";
 
-    public IEnumerable<Voting> AllVotings => D.Meetings.SelectMany(m => m.Points).SelectMany(p => p.Votings);
+    public IEnumerable<Voting> AllVotings => Seed.Meetings.SelectMany(m => m.Points).SelectMany(p => p.Votings);
 
-    public IEnumerable<Meeting> Visible(User u) => D.Meetings.Where(m => m.Aid == u.Aid && m.Groups.Intersect(u.Groups).Any()).OrderBy(m => m.Start);
+    public IEnumerable<Meeting> Visible(User u) => Seed.Meetings.Where(m => m.Aid == u.Aid && m.Groups.Intersect(u.Groups).Any()).OrderBy(m => m.Start);
 
-    public Meeting MeetingOf(Voting v) => D.Meetings.First(m => m.Points.Any(p => p.Votings.Contains(v)));
+    public Meeting MeetingOf(Voting v) => Seed.Meetings.First(m => m.Points.Any(p => p.Votings.Contains(v)));
 
     public IEnumerable<Voting> VotingsOf(User u) => Visible(u).SelectMany(m => m.Points).SelectMany(p => p.Votings);
 
@@ -92,13 +92,13 @@ public class State
         return new ShowVotingViewModel
         {
             Id = v.Id, VotingName = v.Name, Status = v.Status, Mode = v.Mode, IsOpenVoting = v.IsOpen,
-            Results = D.Answers.Select(a =>
+            Results = Seed.Answers.Select(a =>
             {
                 var ids = v.Votes.Where(x => x.AnswerId == a.Id).Select(x => x.UserId).ToList();
                 // A secret voting tells how many, not who.
                 return new VotingResult { VotingId = v.Id, AnswerId = a.Id, Name = a.Name, IsSecret = a.IsSecret, Count = ids.Count, UsersIds = v.IsOpen ? ids : new() };
             }).ToList(),
-            Users = D.Users.Where(u => u.Aid == m.Aid && u.Groups.Intersect(m.Groups).Any()).Select(u => new VotingUser { UserId = u.Id, UserName = FullName(u) }).ToList()
+            Users = Seed.Users.Where(u => u.Aid == m.Aid && u.Groups.Intersect(m.Groups).Any()).Select(u => new VotingUser { UserId = u.Id, UserName = FullName(u) }).ToList()
         };
     }
 
