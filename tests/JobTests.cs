@@ -3,12 +3,12 @@ using Xunit;
 namespace Daldemex.JALVIREL.Tests;
 
 /// <summary>
-/// Jobs J1-J3, J16, J17: the app on the device from the start, logging in and out.
+/// The app on the device from the start, logging in and out.
 /// </summary>
 public class LoginJobTests
 {
     [Fact]
-    public void J1_StartsInGermanAndRestoresTheSavedUserInHisLanguage()
+    public void StartsInGermanAndRestoresTheSavedUserInHisLanguage()
     {
         using var s = new Session();
         s.Expect("page: LoginPage");
@@ -36,7 +36,7 @@ public class LoginJobTests
     }
 
     [Fact]
-    public void J2_LogsInByNameAndPassword()
+    public void LogsInByNameAndPassword()
     {
         using var s = new Session();
         s.Type("type LoginEntry anna");
@@ -59,7 +59,7 @@ public class LoginJobTests
     }
 
     [Fact]
-    public void J3_LogsInByQrCode()
+    public void LogsInByQrCode()
     {
         using var s = new Session();
         s.Expect("page: LoginPage");
@@ -71,7 +71,7 @@ public class LoginJobTests
     }
 
     [Fact]
-    public void J16_LogoutForgetsTheUser()
+    public void LogoutForgetsTheUser()
     {
         using var s = new Session();
         s.LogIn();
@@ -92,7 +92,7 @@ public class LoginJobTests
     }
 
     [Fact]
-    public void J17_DimsAfterAMinuteWithoutTouch()
+    public void DimsAfterAMinuteWithoutTouch()
     {
         using var s = new Session();
         s.Expect("page: LoginPage");
@@ -104,12 +104,12 @@ public class LoginJobTests
 }
 
 /// <summary>
-/// Jobs J4-J8: the pages a signed-in user reads.
+/// The pages a signed-in user reads.
 /// </summary>
 public class PageJobTests
 {
     [Fact]
-    public void J4_MainPageShowsMeetingsAndMessagesAndBackQuitsTwice()
+    public void MainPageShowsMeetingsAndMessagesAndBackQuitsTwice()
     {
         using var s = new Session();
         s.LogIn();
@@ -123,7 +123,7 @@ public class PageJobTests
     }
 
     [Fact]
-    public void J5_MeetingPageShowsPointsAndFollowsTheServer()
+    public void MeetingPageShowsPointsAndFollowsTheServer()
     {
         using var s = new Session();
         s.LogIn();
@@ -138,7 +138,7 @@ public class PageJobTests
     }
 
     [Fact]
-    public void J6_AttachmentIsDownloadedOnceAndOpened()
+    public void AttachmentIsDownloadedOnceAndOpened()
     {
         using var s = new Session();
         s.LogIn();
@@ -155,7 +155,7 @@ public class PageJobTests
     }
 
     [Fact]
-    public void J7_MessagePageShowsTextAndOpensAttachment()
+    public void MessagePageShowsTextAndOpensAttachment()
     {
         using var s = new Session();
         s.LogIn();
@@ -177,7 +177,7 @@ public class PageJobTests
     }
 
     [Fact]
-    public void J8_MenuNavigatesAndShowsQuestionsOnlyInAMeeting()
+    public void MenuNavigatesAndShowsQuestionsOnlyInAMeeting()
     {
         using var s = new Session();
         s.LogIn();
@@ -193,12 +193,12 @@ public class PageJobTests
 }
 
 /// <summary>
-/// Jobs J9-J13: speaking, chat and voting, with the operator acting on the server.
+/// Speaking, chat and voting, with the operator acting on the server.
 /// </summary>
 public class LiveJobTests
 {
     [Fact]
-    public void J9_AskToSpeakJoinsAndLeavesTheList()
+    public void AskToSpeakJoinsAndLeavesTheList()
     {
         using var s = new Session();
         s.LogIn();
@@ -213,7 +213,7 @@ public class LiveJobTests
     }
 
     [Fact]
-    public void J10_ChatOpensWhenTheOperatorAllowsIt()
+    public void ChatOpensWhenTheOperatorAllowsIt()
     {
         using var s = new Session();
         s.LogIn();
@@ -231,7 +231,7 @@ public class LiveJobTests
     }
 
     [Fact]
-    public void J11_VotesForAPublicAnswer()
+    public void VotesForAPublicAnswer()
     {
         using var s = new Session();
         s.LogIn();
@@ -246,7 +246,7 @@ public class LiveJobTests
     }
 
     [Fact]
-    public void J12_VotingPopupFollowsTheVotingStatus()
+    public void VotingPopupFollowsTheVotingStatus()
     {
         using var s = new Session();
         s.LogIn();
@@ -270,7 +270,7 @@ public class LiveJobTests
     }
 
     [Fact]
-    public void J13_SpeakerAndDiscussionNotices()
+    public void SpeakerAndDiscussionNotices()
     {
         using var s = new Session();
         s.LogIn();
@@ -288,12 +288,12 @@ public class LiveJobTests
 }
 
 /// <summary>
-/// Jobs J14, J15: the settings page.
+/// The settings page.
 /// </summary>
 public class SettingsJobTests
 {
     [Fact]
-    public void J14_LanguageSwitchesTextsAndReachesTheServer()
+    public void LanguageSwitchesTextsAndReachesTheServer()
     {
         using var s = new Session();
         s.LogIn();
@@ -314,7 +314,7 @@ public class SettingsJobTests
     }
 
     [Fact]
-    public void J15_ChangesThePassword()
+    public void ChangesThePassword()
     {
         using var s = new Session();
         s.LogIn();
